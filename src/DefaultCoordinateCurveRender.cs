@@ -101,6 +101,10 @@ namespace PellaRa.BridaRa.Reports
                     this.RenderMarker(line);
                 }
             }
+            if (elem.IsShowLegend)
+            {
+                this.RenderLegend();
+            }
         }
 
         /// <summary>
@@ -243,10 +247,12 @@ namespace PellaRa.BridaRa.Reports
             else
                 this.RenderCoordinateX(originX, originY);
             //标题
-            this.RenderContext.Render(elem.XAxis.Title, xAxisTitleBounds);
+            if (elem.XAxis.Title.IsVisible)
+                this.RenderContext.Render(elem.XAxis.Title, xAxisTitleBounds);
             this.RenderCoordinateY(originX, originY);
             //标题
-            this.RenderContext.Render(elem.YAxis.Title, yAxisTitleBounds);
+            if (elem.YAxis.Title.IsVisible)
+                this.RenderContext.Render(elem.YAxis.Title, yAxisTitleBounds);
         }
 
         /// <summary>
@@ -254,7 +260,8 @@ namespace PellaRa.BridaRa.Reports
         /// </summary>
         protected virtual void RenderTitle()
         {
-            this.RenderContext.Render(elem.Title, titleBounds);
+            if (elem.Title.IsVisible)
+                this.RenderContext.Render(elem.Title, titleBounds);
         }
 
         /// <summary>
@@ -306,9 +313,9 @@ namespace PellaRa.BridaRa.Reports
 
             //scale
             int decimalCount = GetDecimalCount(axis.Scale.Step);
-            // The index starts near Min/Step, and values under Min are skipped, so ticks run from
-            // Min up to Max in Step increments. A zero Step never ends the loop.
-            int i = (int)(axis.Scale.Min / axis.Scale.Step);
+            // The index counts steps from Min, so ticks run from Min up to Max in Step increments.
+            // A zero Step never ends the loop.
+            int i = 0;
             while (true)
             {
                 double scaleValue = axis.Scale.Min + axis.Scale.Step * i;
@@ -378,7 +385,7 @@ namespace PellaRa.BridaRa.Reports
             int decimalCount = GetDecimalCount(axis.Scale.Step);
             int textHeight = graphics.MeasureString("fg", axis.Scale.Font).ToSize().Height;
             // The increment is in the for header, so the continue still moves forward.
-            for (int i = (int)(axis.Scale.Min / axis.Scale.Step); ; i++)
+            for (int i = 0; ; i++)
             {
                 double scaleValue = axis.Scale.Min + axis.Scale.Step * i;
                 if (scaleValue < axis.Scale.Min) continue;

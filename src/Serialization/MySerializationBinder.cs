@@ -69,6 +69,7 @@ namespace PellaRa.BridaRa.Reports.Serialization
                 new KeyValuePair<Type, string>(typeof(LineCurveData),"r20"),
 
                 };
+            CheckModelTypes();
         }
 
 
