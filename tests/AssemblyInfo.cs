@@ -1,0 +1,4 @@
+using Xunit;
+
+// The designer's tests share one X display and one mouse.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
