@@ -23,6 +23,7 @@ namespace PellaRa.BridaRa.Reports.Tests
 			var again = new ExampleForm(fileName);
 			Assert.True(started.AreEqual(again.DesignCtrl.Document));
 			again.Dispose();
+			File.Delete(fileName);
 		}
 	}
 }

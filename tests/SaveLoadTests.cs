@@ -76,6 +76,7 @@ namespace PellaRa.BridaRa.Reports.Tests
 			image.Image = new Bitmap(3, 2);
 			document.Save(fileName);
 			Assert.Equal(new Size(3, 2), ((ReportImageElement)ReportDocument.Load(fileName).Sections.First().Elements.Single(x => x.Type == "Image")).Image.Size);
+			File.Delete(fileName);
 		}
 
 		[Fact]
@@ -98,6 +99,7 @@ namespace PellaRa.BridaRa.Reports.Tests
 			document.Save(fileName);
 			var stamp = ReportDocument.Load(fileName).Sections.First().Elements.OfType<StampElement>().Single();
 			Assert.Equal("stamp", stamp.Text);
+			File.Delete(fileName);
 		}
 	}
 }
