@@ -36,7 +36,7 @@ namespace PellaRa.BridaRa.Reports.Example
 					ReportHelper.ImageTypeName, ReportHelper.CurveTypeName, ReportHelper.TableTypeName };
 				for (int i = 0; i < typeNames.Length; i++)
 				{
-					DesignCtrl.AddReportCtrl(ReportDesignHelper.CreateElementCtrl(typeNames[i], new Point(40 + (i % 2) * 360, 40 + (i / 2) * 220)));
+					DesignCtrl.AddReportCtrl(ReportDesignHelper.CreateElementCtrl(typeNames[i], new Point(40 + (i % 2) * 360, new[] { 40, 260, 360 }[i / 2])));
 				}
 			}
 		}

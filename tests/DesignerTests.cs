@@ -41,22 +41,59 @@ namespace PellaRa.BridaRa.Reports.Tests
 			}
 		}
 
+		private string[] XdotoolSteps(string command, Point[] points)
+		{
+			var screen = points.Select(p => _designCtrl.PointToScreen(p)).ToArray();
+			return string.Format(command, screen.SelectMany(p => new object[] { p.X, p.Y }).ToArray()).Split(';');
+		}
+
+		private static void RunXdotool(string step)
+		{
+			using (var process = Process.Start(new ProcessStartInfo("xdotool", step) { UseShellExecute = false }))
+			{
+				process.WaitForExit();
+			}
+		}
+
 		/// <summary>
 		/// Runs xdotool with points given in the design surface's coordinates, then lets the form
 		/// handle the events.
 		/// </summary>
 		private void Xdotool(string command, params Point[] points)
 		{
-			var screen = points.Select(p => _designCtrl.PointToScreen(p)).ToArray();
-			string args = string.Format(command, screen.SelectMany(p => new object[] { p.X, p.Y }).ToArray());
-			foreach (var step in args.Split(';'))
+			foreach (var step in XdotoolSteps(command, points))
 			{
-				using (var process = Process.Start(new ProcessStartInfo("xdotool", step) { UseShellExecute = false }))
-				{
-					process.WaitForExit();
-				}
+				RunXdotool(step);
 				Pump();
 			}
+		}
+
+		/// <summary>
+		/// As Xdotool, but under the form's own message loop, where keys pass PreProcessMessage as
+		/// in a program; xdotool runs from another thread and the form closes after the last step.
+		/// An exception that the loop caught fails the test.
+		/// </summary>
+		private void XdotoolUnderRun(string command, params Point[] points)
+		{
+			var steps = XdotoolSteps(command, points);
+			var thread = new Thread(() =>
+			{
+				foreach (var step in steps)
+				{
+					RunXdotool(step);
+					Thread.Sleep(200);
+				}
+				_form.BeginInvoke(new Action(_form.Close));
+			});
+			// The loop hands a handler's exception to ThreadException instead of throwing it.
+			Exception error = null;
+			ThreadExceptionEventHandler onError = (sender, e) => error = error ?? e.Exception;
+			Application.ThreadException += onError;
+			thread.Start();
+			Application.Run(_form);
+			thread.Join();
+			Application.ThreadException -= onError;
+			Assert.Null(error);
 		}
 
 		private void Drag(Point from, Point to)
@@ -138,13 +175,22 @@ namespace PellaRa.BridaRa.Reports.Tests
 			Drag(new Point(150 + 97, 130 + 9), new Point(150 + 137, 130 + 9));
 			Assert.Equal(new Size(140, 20), label.Element.Size);
 
-			typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-				.Invoke(label, new object[] { new KeyEventArgs(Keys.Control | Keys.Shift | Keys.Down) });
-			Assert.Equal(new Size(140, 21), label.Element.Size);
-
 			_designCtrl.Locked = true;
 			Drag(new Point(170, 140), new Point(250, 250));
 			Assert.Equal(new Point(150, 130), label.Element.Location);
+		}
+
+		[Fact]
+		public void CtrlArrowKeysMoveAndResizeTheActiveElement()
+		{
+			var label = Add<ReportLabelCtrl>("Label", new Point(100, 100));
+			var line = Add<ReportLineCtrl>("Line", new Point(100, 200));
+
+			XdotoolUnderRun("mousemove {0} {1};click 1;key ctrl+Right;key ctrl+shift+Down;mousemove {2} {3};click 1;key ctrl+Left", new Point(150, 110), new Point(150, 200));
+			Assert.Equal(new Point(101, 100), label.Element.Location);
+			Assert.Equal(new Size(100, 21), label.Element.Size);
+			Assert.Equal(new Point(99, 200), line.StartPoint);
+			Assert.Equal(new Point(199, 200), line.EndPoint);
 		}
 
 		[Fact]

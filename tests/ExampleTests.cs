@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -18,6 +19,13 @@ namespace PellaRa.BridaRa.Reports.Tests
 			Application.DoEvents();
 			var started = form.DesignCtrl.Document;
 			Assert.Equal(new[] { "Curve", "DataField", "Image", "Label", "Line", "Table" }, started.Sections.Single().Elements.Select(x => x.Type).OrderBy(x => x));
+			var page = new Rectangle(Point.Empty, started.Size);
+			foreach (var element in started.Sections.Single().Elements)
+			{
+				var line = element as ReportLineElement;
+				var content = element as ReportContentElement;
+				Assert.True(line != null ? page.Contains(line.X1, line.Y1) && page.Contains(line.X2, line.Y2) : page.Contains(new Rectangle(content.Location, content.Size)), element.Type);
+			}
 			form.Close();
 
 			var again = new ExampleForm(fileName);

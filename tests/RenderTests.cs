@@ -205,6 +205,20 @@ namespace PellaRa.BridaRa.Reports.Tests
 		}
 
 		[Fact]
+		public void YScaleLabelsAreMeasuredWithTheirOwnFont()
+		{
+			var curve = At(Helper.CreateElement<ReportCurveElement>(), 100, 100, 400, 300);
+			curve.YAxis.Scale.Font = new Font(FontFamily.GenericSansSerif, 20);
+			curve.YAxis.Scale.Max = 1000;
+			curve.YAxis.Scale.Step = 200;
+			Rectangle axisBounds;
+			using (var bmp = RenderCurve(curve, out axisBounds))
+			{
+				Assert.Equal(0, Ink(bmp, new Rectangle(axisBounds.Left + 4, axisBounds.Top + 8, 40, axisBounds.Height - 10)));
+			}
+		}
+
+		[Fact]
 		public void HiddenCurveTitlesAreNotDrawn()
 		{
 			var curve = At(Helper.CreateElement<ReportCurveElement>(), 300, 300, 300, 200);

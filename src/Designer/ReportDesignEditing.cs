@@ -324,6 +324,13 @@ namespace PellaRa.BridaRa.Reports.Designer
             }
         }
 
+        protected override bool IsInputKey(Keys keyData)
+        {
+            // Ctrl+arrow and Ctrl+Shift+arrow go to OnKeyDown rather than to focus navigation.
+            var key = keyData & ~(Keys.Control | Keys.Shift);
+            return (keyData & Keys.Control) != 0 && (key == Keys.Left || key == Keys.Right || key == Keys.Up || key == Keys.Down) || base.IsInputKey(keyData);
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);

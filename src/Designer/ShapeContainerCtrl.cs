@@ -110,6 +110,13 @@ namespace PellaRa.BridaRa.Reports.Designer
          Capture = false;
       }
 
+      protected override bool IsInputKey(Keys keyData)
+      {
+         // Ctrl+arrow goes to OnKeyDown rather than to focus navigation.
+         var key = keyData & ~Keys.Control;
+         return (keyData & Keys.Control) != 0 && (key == Keys.Left || key == Keys.Right || key == Keys.Up || key == Keys.Down) || base.IsInputKey(keyData);
+      }
+
       protected override void OnKeyDown(KeyEventArgs e)
       {
          base.OnKeyDown(e);
@@ -118,7 +125,8 @@ namespace PellaRa.BridaRa.Reports.Designer
          if (!e.Control) return;
          int dx = e.KeyCode == Keys.Left ? -1 : e.KeyCode == Keys.Right ? 1 : 0;
          int dy = e.KeyCode == Keys.Up ? -1 : e.KeyCode == Keys.Down ? 1 : 0;
-         foreach (var shape in _shapes.Where(x => x.IsActived && !x.Locked))
+         // A copy, as the designer brings a changed shape to the front.
+         foreach (var shape in _shapes.Where(x => x.IsActived && !x.Locked).ToList())
          {
             shape.Offset(dx, dy);
          }
