@@ -435,9 +435,9 @@ namespace PellaRa.BridaRa.Reports
         /// </summary>
         private int GetDecimalCount(double value)
         {
-            // The decimal count is read from the current-culture string. It finds only a '.'
-            // separator, and exponent formats such as "1E-05" give wrong counts.
-            string s = value.ToString();
+            // The decimal count is read from the invariant-culture string, whose separator is '.';
+            // exponent formats such as "1E-05" give wrong counts.
+            string s = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
             int dot = s.IndexOf('.');
             if (dot > 0)
                 return s.Length - dot - 1;

@@ -54,6 +54,7 @@ namespace PellaRa.BridaRa.Reports
                 graphics.DrawString(elem.Columns[i].Header, elem.HeaderFont, Brushes.Black, r, format);
                 x += columnWidths[i];
             }
+            format.Dispose();
             if (elem.Data != null && elem.Data.Rows.Count > 0)
             {
                 // Rows start 3 px under the header line. The height is not reduced by those 3 px,
@@ -101,6 +102,7 @@ namespace PellaRa.BridaRa.Reports
                 }
                 y += elem.RowHeight;
             }
+            format.Dispose();
         }
     }
 }

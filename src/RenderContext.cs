@@ -83,7 +83,7 @@ namespace PellaRa.BridaRa.Reports
             }
 
             if (PrepareRender != null)
-                PrepareRender(elem, Zoom(bounds.Size));
+                PrepareRender(elem, bounds.Size);
 
             // 2.4 渲染内容
             RenderElement(elem, bounds);
@@ -234,7 +234,7 @@ namespace PellaRa.BridaRa.Reports
 
             if (elem.SizeMode == ImageSizeMode.CenterImage)
             {
-                Rectangle srcRect = new Rectangle(0, 0, Zoom(elem.Image.Width), Zoom(elem.Image.Height));
+                Rectangle srcRect = new Rectangle(0, 0, elem.Image.Width, elem.Image.Height);
                 Rectangle destRect = bounds;
 
                 if (srcRect.Width > destRect.Width)
@@ -263,7 +263,7 @@ namespace PellaRa.BridaRa.Reports
             }
             else if (elem.SizeMode == ImageSizeMode.Zoom)
             {
-                Rectangle srcRect = new Rectangle(0, 0, Zoom(elem.Image.Width), Zoom(elem.Image.Height));
+                Rectangle srcRect = new Rectangle(0, 0, elem.Image.Width, elem.Image.Height);
                 double ratio = Math.Min((double)bounds.Width / srcRect.Width, (double)bounds.Height / srcRect.Height);
 				int destWidth = (int)Math.Round(srcRect.Width * ratio);
 				int destHeight = (int)Math.Round(srcRect.Height * ratio);
@@ -341,7 +341,7 @@ namespace PellaRa.BridaRa.Reports
 			if (String.IsNullOrEmpty(elem.Text))
 				return;
 			
-            StringFormat format = GetStringFormat(elem.Alignment);
+            using (StringFormat format = GetStringFormat(elem.Alignment))
             using (Brush brush = new SolidBrush(elem.Color))
             {
                 Graphics.DrawString(elem.Text, elem.Font, brush, bounds, format);

@@ -13,18 +13,17 @@ namespace PellaRa.BridaRa.Reports
 	public class ReportContentElement : ReportElement, IBox
     {
         /// <summary>
-        /// This public constructor skips the protected one, so a plain "Box" gets no back color,
-        /// size or padding defaults.
+        /// A plain "Box" with the same back color, size and padding defaults as the typed elements.
         /// </summary>
         public ReportContentElement(int index)
-            : base("Box", index)
+            : this("Box", index)
         {
         }
 
         protected ReportContentElement(string type, int index)
             : base(type, index)
         {
-            // Defaults apply to every typed subclass: white background, 100 by 20, no padding.
+            // Defaults apply to every content element: white background, 100 by 20, no padding.
             this.BackColor = Color.White;
             this.Size = new Size(100, 20);
             this.Padding = new Padding(0);

@@ -138,6 +138,24 @@ namespace PellaRa.BridaRa.Reports.Tests
 				Assert.Equal(location, ctrl.GetElement().Location);
 			}
 			Assert.Equal(12, document.Sections.First().Elements.Count());
+
+			// Assigned again, the page is rebuilt and the old controls are released.
+			var oldCtrls = _designCtrl.Controls.OfType<ReportContentElementCtrl>().ToList();
+			int changes = 0;
+			_designCtrl.ElementPropertyChanged += (sender, e) => changes++;
+			_designCtrl.Document = document;
+			Pump();
+			Assert.True(oldCtrls.All(x => x.IsDisposed));
+			document.Sections.First().Elements.OfType<ReportLabelElement>().First().Text = "changed";
+			document.Sections.First().Elements.OfType<ReportLineElement>().First().X1 = 5;
+			Assert.Equal(2, changes);
+
+			// A document assigned before no longer reaches the page.
+			_designCtrl.Document = helper.CreateDocument();
+			int pageChanges = 0;
+			_designCtrl.CurrentControlChanged += (sender, e) => pageChanges++;
+			document.PaperName = PaperNames.A5;
+			Assert.Equal(0, pageChanges);
 		}
 
 		[Fact]
@@ -202,8 +220,8 @@ namespace PellaRa.BridaRa.Reports.Tests
 			Assert.Equal(new Point(130, 150), line.StartPoint);
 			Assert.Equal(new Point(230, 150), line.EndPoint);
 
-			// The end handle, dragged to about 42 degrees, snaps to 45.
-			Drag(new Point(230, 150), new Point(230, 59));
+			// The end handle, dragged to about 43 degrees, snaps to 45.
+			Drag(new Point(230, 150), new Point(230, 56));
 			Assert.Equal(new Point(130, 150), line.StartPoint);
 			Assert.Equal(line.EndPoint.X - 130, 150 - line.EndPoint.Y);
 

@@ -32,6 +32,9 @@ namespace PellaRa.BridaRa.Reports.Tests
 			Assert.Equal(new Size(300, 200), curve.Size);
 			Assert.Equal(new[] { "header1", "header2" }, table.Columns.Select(x => x.Header));
 			Assert.True(table.Border.LeftVisible && table.Border.BottomVisible);
+			var box = new ReportContentElement(1);
+			Assert.Equal(new Size(100, 20), box.Size);
+			Assert.Equal(Color.White, box.BackColor);
 
 			label2.Text = "copied";
 			label2.DesignVisible = false;

@@ -108,12 +108,16 @@ namespace PellaRa.BridaRa.Reports.Tests
 		{
 			var render = new Designer.ReportPreviewRender();
 			int labels = 0;
+			var prepared = Size.Empty;
 			render.Context.LabelRender = (context, elem, bounds) => labels++;
+			render.Context.PrepareRender = (elem, size) => prepared = size;
+			render.Context.ZoomScale = x => x * 2;
 			var label = At(Helper.CreateElement<ReportLabelElement>(), 50, 50, 100, 20);
 			label.Text = "WWWW";
 			using (var bmp = Render(render, Helper.CreateDocument(), label))
 			{
 				Assert.Equal(1, labels);
+				Assert.Equal(new Size(200, 40), prepared);
 				Assert.Equal(0, Ink(bmp, new Rectangle(50, 50, 100, 20)));
 			}
 		}
@@ -155,6 +159,29 @@ namespace PellaRa.BridaRa.Reports.Tests
 				{
 					Func<int, int, bool> red = (x, y) => bmp.GetPixel(x, y).R > 150 && bmp.GetPixel(x, y).G < 100;
 					Assert.Equal(e.Red, new[] { red(102, 102), red(120, 105), red(120, 120), red(103, 120) });
+				}
+			}
+		}
+
+		[Fact]
+		public void ZoomedImagesShowTheWholeImage()
+		{
+			// The 8x4 image in a 40x40 box at (100,100), zoomed twice: Zoom fills (200,220)-(280,260),
+			// CenterImage keeps 8x4 pixels at (236,238).
+			foreach (var mode in new[] { ImageSizeMode.Zoom, ImageSizeMode.CenterImage })
+			{
+				var image = At(Helper.CreateElement<ReportImageElement>(), 100, 100, 40, 40);
+				image.SizeMode = mode;
+				image.Image = new Bitmap(8, 4);
+				using (var g = Graphics.FromImage(image.Image)) g.Clear(Color.Red);
+				var render = new ReportRender();
+				render.Context.ZoomScale = x => x * 2;
+				using (var bmp = Render(render, Helper.CreateDocument(), image))
+				{
+					// A pixel near the image's far corner, and one past it.
+					bool zoom = mode == ImageSizeMode.Zoom;
+					Assert.True(bmp.GetPixel(zoom ? 272 : 243, zoom ? 252 : 241).G < 100, mode.ToString());
+					Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(zoom ? 290 : 248, zoom ? 268 : 245).ToArgb());
 				}
 			}
 		}

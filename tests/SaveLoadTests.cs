@@ -96,6 +96,7 @@ namespace PellaRa.BridaRa.Reports.Tests
 			SerializationHelper.Binder.RegistryType(typeof(StampElement), "t01");
 			Assert.ThrowsAny<Exception>(() => SerializationHelper.Binder.RegistryType(typeof(StampElement), "t02"));
 			Assert.ThrowsAny<Exception>(() => SerializationHelper.Binder.RegistryType(typeof(TableColumn), "t01"));
+			Assert.ThrowsAny<Exception>(() => SerializationHelper.Binder.RegistryType(typeof(SaveLoadTests), "t02"));
 			document.Save(fileName);
 			var stamp = ReportDocument.Load(fileName).Sections.First().Elements.OfType<StampElement>().Single();
 			Assert.Equal("stamp", stamp.Text);

@@ -69,6 +69,7 @@ namespace PellaRa.BridaRa.Reports.Designer
 
             if (_document!=value)
             {
+               _document.PropertyChanged-=Document_PropertyChanged;
                _document=value;
                _document.PropertyChanged+=Document_PropertyChanged;
                
@@ -354,12 +355,19 @@ namespace PellaRa.BridaRa.Reports.Designer
       /// </summary>
       private void ReloadFromDocument()
 		{
+			// The old element controls are released: windows are disposed, shapes stop reporting here.
+			var oldCtrls = Controls.OfType<ReportContentElementCtrl>().ToList();
+			foreach (var shape in _shapeContainer.Shapes)
+			{
+				shape.PropertyChanged -= OnElementPropertyChanged;
+			}
 			// 重新加入元素
 			Controls.Clear();
          // Controls.Clear also removes the shape container, so it is added back first.
          Controls.Add(_shapeContainer);
 
          _shapeContainer.Shapes.Clear();
+			oldCtrls.ForEach(x => x.Dispose());
 
          if (_document != null && _document.Sections.Count() == 1)
 			{

@@ -27,8 +27,8 @@ namespace PellaRa.BridaRa.Reports.Designer
         }
         /// <summary>
         /// Snaps endPoint around startPoint to the nearest multiple of FixedIntervalAngle while
-        /// keeping the line length and quadrant. For example, start (0,0), end (10,9), step 5: the
-        /// angle is about 42, which snaps to 45, and the result is (10,10).
+        /// keeping the line length and quadrant. For example, start (0,0), end (100,91), step 5:
+        /// the angle is about 42, which snaps to 40, and the result is (104,87).
         /// </summary>
         public Point Execute(Point startPoint, Point endPoint)
         {
@@ -43,9 +43,9 @@ namespace PellaRa.BridaRa.Reports.Designer
             // restored at the end.
             var degree = (int)Math.Round(Math.Atan(Math.Abs((double)ptEnd.Y / ptEnd.X)) * 180 / Math.PI);
             var diff = degree % FixedIntervalAngle;
-            // Integer halving means that for an odd step a diff equal to step/2 rounds up. With
-            // step 5, a diff of 2 goes up to the next multiple.
-            if (diff < FixedIntervalAngle / 2)
+            // A diff of half the step or more rounds up. With step 5, a diff of 2 goes down and 3
+            // goes up to the next multiple.
+            if (diff * 2 < FixedIntervalAngle)
                 degree = degree - diff;
             else
                 degree = degree + FixedIntervalAngle - diff;
@@ -208,6 +208,13 @@ namespace PellaRa.BridaRa.Reports.Designer
             // constructors assign the element after the base constructor runs.
             Location = GetElement().Location;
             GetElement().PropertyChanged += OnElementPropertyChanged;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            // A disposed control no longer follows its element.
+            if (disposing) GetElement().PropertyChanged -= OnElementPropertyChanged;
+            base.Dispose(disposing);
         }
 
         protected virtual bool OnElementPropertyChanged(string name)

@@ -176,7 +176,7 @@ namespace PellaRa.BridaRa.Reports.Designer
 				// 上下左右边框
 				g.FillRectangle(brush, new Rectangle(0, 0, ctrl.Width, DesignBorderWidth));
       		g.FillRectangle(brush, new Rectangle(0, ctrl.Height - DesignBorderWidth, ctrl.Width, ctrl.Height - DesignBorderWidth));
-      		g.FillRectangle(brush, new Rectangle(0, 0, DesignBorderWidth-1, ctrl.Height));
+      		g.FillRectangle(brush, new Rectangle(0, 0, DesignBorderWidth, ctrl.Height));
       		g.FillRectangle(brush, new Rectangle(ctrl.Width - DesignBorderWidth, 0, ctrl.Width, ctrl.Height));
 			}
 			// 锚点

@@ -79,7 +79,7 @@ namespace PellaRa.BridaRa.Reports.Serialization
         /// </summary>
         public override void RegistryType(Type type, string name)
         {
-            if (!(type is ISerializable)) throw new Exception(string.Format("类型（{0}）没有实现ISerializable接口。", type));
+            if (!typeof(ISerializable).IsAssignableFrom(type)) throw new Exception(string.Format("类型（{0}）没有实现ISerializable接口。", type));
             foreach (var modelType in ModelTypes)
             {
                 if (modelType.Key == type) throw new Exception(string.Format("类型（{0}）已存在。", type));
