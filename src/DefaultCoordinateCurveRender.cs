@@ -180,7 +180,7 @@ namespace PellaRa.BridaRa.Reports
             // decimal count, so the sample string has the widest likely integer part and the right
             // number of decimals. For example, Max 125.7 with step 0.5 gives "125.1".
             string text = Math.Round((int)elem.YAxis.Scale.Max + 0.111111111, decimalCount).ToString();
-            return graphics.MeasureString(text.ToString(), elem.YAxis.Scale.Font).ToSize().Width;
+            return graphics.MeasureString(text, elem.YAxis.Scale.Font).ToSize().Width;
         }
 
         /// <summary>

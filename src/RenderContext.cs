@@ -75,7 +75,7 @@ namespace PellaRa.BridaRa.Reports
                 Render(contentElem.Border, bounds);
 
                 // 2.3  计算内容区域
-                bounds =GetContentBounds((IBox)contentElem, bounds);
+                bounds =GetContentBounds(contentElem, bounds);
             }
             else
             {
@@ -129,7 +129,7 @@ namespace PellaRa.BridaRa.Reports
             }
             else if (elem is IDataFieldElem)
             {
-                Render((ILabelElem)((IDataFieldElem)elem).GetLabel(), bounds);
+                Render(((IDataFieldElem)elem).GetLabel(), bounds);
             }
             else if (elem is ILineElem)
             {

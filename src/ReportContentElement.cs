@@ -83,7 +83,7 @@ namespace PellaRa.BridaRa.Reports
                     properties.Set("Border", new Border());
                 }
                 // In-place edits to this Border raise no change event from the store.
-                return properties.Get<Border>("Border") as Border;
+                return properties.Get<Border>("Border");
             }
         }
 

@@ -167,7 +167,7 @@ namespace PellaRa.BridaRa.Reports
 				// equal.
 				if (v1 is IComparable)
 				{
-					if (((IComparable)v1).CompareTo((IComparable)v2) == 0)
+					if (((IComparable)v1).CompareTo(v2) == 0)
 					{
 						continue;
 					}

@@ -158,7 +158,7 @@ namespace PellaRa.BridaRa.Reports.Serialization
 
                 // Types in System namespaces are skipped here; only model types are checked for
                 // ISerializable.
-                if (!modelType.Key.FullName.StartsWith("System") && !(((modelType.Key)) is ISerializable))
+                if (!modelType.Key.FullName.StartsWith("System") && !(modelType.Key is ISerializable))
                     throw new Exception(string.Format("类型（{0}）没有实现ISerializable接口。", modelType.Key));
             }
         }

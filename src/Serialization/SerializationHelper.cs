@@ -46,7 +46,7 @@ namespace PellaRa.BridaRa.Reports.Serialization
                 // The stream must be rewound before reading, or Deserialize starts at the end of
                 // the written data.
                 stream.Seek(0, SeekOrigin.Begin);
-                return ((T)formatter.Deserialize(stream));
+                return (T)formatter.Deserialize(stream);
             }
         }
     }
