@@ -236,7 +236,6 @@ namespace PellaRa.BridaRa.Reports
             // at the nearer edge.
             int originX = TransformX(Math.Min(Math.Max(0, elem.XAxis.Scale.Min), elem.XAxis.Scale.Max));
             int originY = TransformY(Math.Min(Math.Max(0, elem.YAxis.Scale.Min), elem.YAxis.Scale.Max));
-            Size axisScaleSize = graphics.MeasureString("wg", SystemFonts.DialogFont, 100).ToSize();
             if (elem.GridLineColor != Color.Transparent)
             {
                 this.RenderGrid(originX, originY);

@@ -11,7 +11,6 @@ namespace PellaRa.BridaRa.Reports
         static Dictionary<string, PaperSize> _availablePaperSizes = new Dictionary<string, PaperSize>();
         static PaperSizeHelper()
         {
-            PrintDocument pd = new PrintDocument();
             foreach (string paperName in new string[]{"A4" ,PaperNames.A4V.ToString(), "A5", "B5", PaperNames.R3A4.ToString()})
             {
                 _availablePaperSizes.Add(paperName, CreateCustomPaperSize(paperName));
@@ -37,7 +36,7 @@ namespace PellaRa.BridaRa.Reports
 
             if (pd != null)
             {
-                PaperSize fpz = pd.PrinterSettings.PaperSizes.OfType<PaperSize>().ToList().FirstOrDefault(x => x.Width == ps.Width && x.Height == ps.Height);
+                PaperSize fpz = pd.PrinterSettings.PaperSizes.OfType<PaperSize>().FirstOrDefault(x => x.Width == ps.Width && x.Height == ps.Height);
                 if (fpz != null)
                 {
                     return fpz;

@@ -338,9 +338,6 @@ namespace PellaRa.BridaRa.Reports
                 return;
             }
 
-			if (String.IsNullOrEmpty(elem.Text))
-				return;
-			
             using (StringFormat format = GetStringFormat(elem.Alignment))
             using (Brush brush = new SolidBrush(elem.Color))
             {
@@ -441,27 +438,13 @@ namespace PellaRa.BridaRa.Reports
 
         public Rectangle GetContentBounds(IBox elem, Rectangle bounds)
         {
-            int padding;
-            padding = elem.Border.LeftVisible ? elem.Border.Width : elem.Padding.Left;
-            padding = Zoom(padding);
-            int leftPadding = padding;
-
-            padding = elem.Border.RightVisible ? elem.Border.Width : elem.Padding.Right;
-            padding = Zoom(padding);
-            int rightPadding = padding;
-
-            padding = elem.Border.TopVisible ? elem.Border.Width : elem.Padding.Top;
-            padding = Zoom(padding);
-            int topPadding = padding;
-
-            padding = elem.Border.BottomVisible ? elem.Border.Width : elem.Padding.Bottom;
-            padding = Zoom(padding);
-            int bottomPadding = padding;
-
-            bounds = new Rectangle(bounds.X + leftPadding, bounds.Y + topPadding,
+            int leftPadding = Zoom(elem.Border.LeftVisible ? elem.Border.Width : elem.Padding.Left);
+            int rightPadding = Zoom(elem.Border.RightVisible ? elem.Border.Width : elem.Padding.Right);
+            int topPadding = Zoom(elem.Border.TopVisible ? elem.Border.Width : elem.Padding.Top);
+            int bottomPadding = Zoom(elem.Border.BottomVisible ? elem.Border.Width : elem.Padding.Bottom);
+            return new Rectangle(bounds.X + leftPadding, bounds.Y + topPadding,
                 bounds.Width - leftPadding - rightPadding,
                 bounds.Height - topPadding - bottomPadding);
-            return bounds;
         }
         #endregion
 

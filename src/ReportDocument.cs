@@ -149,7 +149,7 @@ namespace PellaRa.BridaRa.Reports
 
         protected ReportDocument(SerializationInfo info, StreamingContext context)
         {
-            int schema = info.GetInt32(@"schema");
+            info.GetInt32(@"schema");
 
             _sections = info.GetList<ReportSection>(@"Sections");
             this._properties = info.GetValue<WithChangeEventDictionary>("Properties");

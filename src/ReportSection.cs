@@ -35,7 +35,7 @@ namespace PellaRa.BridaRa.Reports
 
         protected ReportSection(SerializationInfo info, StreamingContext context)
         {
-            int schema = info.GetInt32(@"schema");
+            info.GetInt32(@"schema");
 
             _elements = info.GetList<ReportElement>(@"Elements");
         }

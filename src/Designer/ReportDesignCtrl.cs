@@ -274,7 +274,6 @@ namespace PellaRa.BridaRa.Reports.Designer
 							}
 							return false;
 						});
-						ec.IsSelected=false;
 						// The remaining selected element with the highest ZIndex becomes current;
 						// at least one is left because the single-selection case returned above.
 						CurrentControl=selectedCtrls.OrderBy(x=>x.GetElement().ZIndex).Last();

@@ -38,7 +38,7 @@ namespace PellaRa.BridaRa.Reports.Designer
 
             // Y is flipped so that up is positive, as in ordinary math angles, while screen Y
             // grows downward.
-            var ptEnd = new Point(endPoint.X - startPoint.X, startPoint.Y - endPoint.Y); ;
+            var ptEnd = new Point(endPoint.X - startPoint.X, startPoint.Y - endPoint.Y);
             // The angle is taken from the absolute slope, so it is always 0..90, and the signs are
             // restored at the end.
             var degree = (int)Math.Round(Math.Atan(Math.Abs((double)ptEnd.Y / ptEnd.X)) * 180 / Math.PI);
@@ -291,7 +291,7 @@ namespace PellaRa.BridaRa.Reports.Designer
             var mousePosition = e.Location;
             // The anchor and cursor are recomputed only while no button is held, so the mode
             // chosen at mouse-down stays fixed for the whole gesture.
-            if (!Locked && MouseButtons == MouseButtons.None)
+            if (MouseButtons == MouseButtons.None)
             {
                 _resizeAnchor = ReportDesignRender.Default.GetResizeAnchor(this, e.Location);
                 if (_resizeAnchor == ResizeAnchor.MiddleRight)
@@ -303,7 +303,7 @@ namespace PellaRa.BridaRa.Reports.Designer
             // 调 整大小 / 移动
             if (mousePosition.X != _mouseDownPosition.X || mousePosition.Y != _mouseDownPosition.Y)
             {
-                if (_dragging == true)
+                if (_dragging)
                 {
                     // Moves by the offset from the press point and clamps at 0, so the element
                     // cannot be dragged past the top or left edge of its container.

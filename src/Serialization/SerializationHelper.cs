@@ -29,8 +29,7 @@ namespace PellaRa.BridaRa.Reports.Serialization
         public static IFormatter CreateFormatter(Type serializeType)
         {
             // Each call returns a new BinaryFormatter that shares the same binder instance.
-            var formatter = new BinaryFormatter { Binder = Binder };
-            return formatter;
+            return new BinaryFormatter { Binder = Binder };
         }
 
         /// <summary>
