@@ -304,11 +304,11 @@ namespace PellaRa.BridaRa.Reports
 
             // Anti-aliasing is turned on only for the arrow strokes, and the caller's mode is put
             // back afterward.
-            SmoothingMode model = graphics.SmoothingMode;
+            SmoothingMode smoothingMode = graphics.SmoothingMode;
             graphics.SmoothingMode = SmoothingMode.HighQuality;
             graphics.DrawLine(Pens.Black, axisBounds.Right - 6, originY - 3, axisBounds.Right, originY);
             graphics.DrawLine(Pens.Black, axisBounds.Right - 6, originY + 3, axisBounds.Right, originY);
-            graphics.SmoothingMode = model;
+            graphics.SmoothingMode = smoothingMode;
 
             //scale
             int decimalCount = GetDecimalCount(axis.Scale.Step);
@@ -337,11 +337,11 @@ namespace PellaRa.BridaRa.Reports
             //x
             graphics.DrawLine(Pens.Black, axisBounds.Left, originY, axisBounds.Right, originY);
 
-            SmoothingMode model = graphics.SmoothingMode;
+            SmoothingMode smoothingMode = graphics.SmoothingMode;
             graphics.SmoothingMode = SmoothingMode.HighQuality;
             graphics.DrawLine(Pens.Black, axisBounds.Right - 6, originY - 3, axisBounds.Right, originY);
             graphics.DrawLine(Pens.Black, axisBounds.Right - 6, originY + 3, axisBounds.Right, originY);
-            graphics.SmoothingMode = model;
+            graphics.SmoothingMode = smoothingMode;
 
             //scale
             int decimalCount = GetDecimalCount(axis.Scale.Step);
@@ -374,11 +374,11 @@ namespace PellaRa.BridaRa.Reports
             //y
             graphics.DrawLine(Pens.Black, originX, axisBounds.Top, originX, axisBounds.Bottom + 2);
 
-            SmoothingMode model = graphics.SmoothingMode;
+            SmoothingMode smoothingMode = graphics.SmoothingMode;
             graphics.SmoothingMode = SmoothingMode.HighQuality;
             graphics.DrawLine(Pens.Black, originX - 3, axisBounds.Top + 7, originX, axisBounds.Top);
             graphics.DrawLine(Pens.Black, originX + 3, axisBounds.Top + 7, originX, axisBounds.Top);
-            graphics.SmoothingMode = model;
+            graphics.SmoothingMode = smoothingMode;
 
             //scale
             int decimalCount = GetDecimalCount(axis.Scale.Step);

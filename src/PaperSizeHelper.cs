@@ -36,10 +36,10 @@ namespace PellaRa.BridaRa.Reports
 
             if (pd != null)
             {
-                PaperSize fpz = pd.PrinterSettings.PaperSizes.OfType<PaperSize>().FirstOrDefault(x => x.Width == ps.Width && x.Height == ps.Height);
-                if (fpz != null)
+                PaperSize printerPaperSize = pd.PrinterSettings.PaperSizes.OfType<PaperSize>().FirstOrDefault(x => x.Width == ps.Width && x.Height == ps.Height);
+                if (printerPaperSize != null)
                 {
-                    return fpz;
+                    return printerPaperSize;
                 }
             }
 

@@ -55,16 +55,16 @@ namespace PellaRa.BridaRa.Reports
         {
             get
             {
-                CoordinateCurveLabel x = properties.Get<CoordinateCurveLabel>("Title");
-                if (x == null)
+                CoordinateCurveLabel title = properties.Get<CoordinateCurveLabel>("Title");
+                if (title == null)
                 {
-                    x = new CoordinateCurveLabel();
-                    x.Text = "title";
+                    title = new CoordinateCurveLabel();
+                    title.Text = "title";
 
-                    properties.Set<CoordinateCurveLabel>("Title", x);
+                    properties.Set<CoordinateCurveLabel>("Title", title);
                 }
 
-                return x;
+                return title;
             }
         }
 

@@ -71,20 +71,20 @@ namespace PellaRa.BridaRa.Reports
         {
             get
             {
-                Border x = _properties.Get<Border>("Border");
-                if (x == null)
+                Border border = _properties.Get<Border>("Border");
+                if (border == null)
                 {
                     _properties.Set<Border>("Border", new Border());
-                    x = _properties.Get<Border>("Border");
+                    border = _properties.Get<Border>("Border");
                 }
 
                 if (!_isBindBorderPropertyChangedEvent)
                 {
-                    x.PropertyChanged += border_PropertyChanged;
+                    border.PropertyChanged += border_PropertyChanged;
                     _isBindBorderPropertyChangedEvent = true;
                 }
 
-                return x;
+                return border;
             }
         }
 

@@ -225,10 +225,10 @@ namespace PellaRa.BridaRa.Reports.Designer
       {
          // Assumes the control sits on a form; FindForm returns null otherwise and this line
          // throws. Only focus on the designer itself or a direct child counts.
-         Control form = FindForm().ActiveControl;
-         if (form!=null)
+         Control activeControl = FindForm().ActiveControl;
+         if (activeControl!=null)
          {
-            if (form==this || form.Parent==this)
+            if (activeControl==this || activeControl.Parent==this)
             {
                return true;
             }

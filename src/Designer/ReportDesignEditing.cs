@@ -50,18 +50,17 @@ namespace PellaRa.BridaRa.Reports.Designer
             else
                 degree = degree + FixedIntervalAngle - diff;
 
-            // Despite its name, this is the length of the line (hypotenuse), and it is kept
-            // unchanged after snapping.
-            var tan = Math.Pow(Math.Pow(ptEnd.X, 2) + Math.Pow(ptEnd.Y, 2), 0.5);
+            // The length of the line (hypotenuse) is kept unchanged after snapping.
+            var length = Math.Pow(Math.Pow(ptEnd.X, 2) + Math.Pow(ptEnd.Y, 2), 0.5);
             var ptEnd2 = new Point(0, 0);
-            if (degree == 0) ptEnd2.X = (int)tan;
+            if (degree == 0) ptEnd2.X = (int)length;
             if (degree == 90)
-                ptEnd2.Y = (int)tan;
+                ptEnd2.Y = (int)length;
             else
             {
-                var btSin = degree * Math.PI / 180;
-                ptEnd2.X = (int)Math.Round(tan * Math.Cos(btSin));
-                ptEnd2.Y = (int)Math.Round(tan * Math.Sin(btSin));
+                var radians = degree * Math.PI / 180;
+                ptEnd2.X = (int)Math.Round(length * Math.Cos(radians));
+                ptEnd2.Y = (int)Math.Round(length * Math.Sin(radians));
             }
             // Restores the original quadrant from the signs of the unsnapped offset.
             ptEnd.X = ptEnd.X < 0 ? -ptEnd2.X : ptEnd2.X;
