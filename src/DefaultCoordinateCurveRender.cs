@@ -321,12 +321,12 @@ namespace PellaRa.BridaRa.Reports
                 if (scaleValue < axis.Scale.Min) { i++; continue; }
                 if (scaleValue > axis.Scale.Max) break;
                 int x = TransformX(scaleValue);
-                graphics.DrawLine(Pens.Black, x, originY, x, originY + 3);
+                graphics.DrawLine(Pens.Black, x, originY, x, originY + ScaleTicSize);
                 string scaleText = Math.Round(scaleValue, decimalCount).ToString();
                 var scaleTextWidth = graphics.MeasureString(scaleText, axis.Scale.Font).ToSize().Width;
                 // Each label is centred under its tick.
                 graphics.DrawString(scaleText, axis.Scale.Font, Brushes.Black,
-                    x - scaleTextWidth / 2, originY + 3);
+                    x - scaleTextWidth / 2, originY + ScaleTicSize);
                 i++;
             }
         }
@@ -355,11 +355,11 @@ namespace PellaRa.BridaRa.Reports
                 if (scaleValue < axis.Scale.Min) { i++; continue; }
                 if (scaleValue > axis.Scale.Max) break;
                 int x = TransformX(scaleValue);
-                graphics.DrawLine(Pens.Black, x, originY, x, originY + 3);
+                graphics.DrawLine(Pens.Black, x, originY, x, originY + ScaleTicSize);
                 string scaleText = Math.Round(scaleValue, decimalCount).ToString();
                 var scaleTextWidth = graphics.MeasureString(scaleText, axis.Scale.Font).ToSize().Width;
                 graphics.DrawString(scaleText, axis.Scale.Font, Brushes.Black,
-                    x - scaleTextWidth / 2, originY + 3);
+                    x - scaleTextWidth / 2, originY + ScaleTicSize);
                 i++;
             }
         }
