@@ -318,7 +318,6 @@ namespace PellaRa.BridaRa.Reports
             while (true)
             {
                 double scaleValue = axis.Scale.Min + axis.Scale.Step * i;
-                if (scaleValue < axis.Scale.Min) { i++; continue; }
                 if (scaleValue > axis.Scale.Max) break;
                 int x = TransformX(scaleValue);
                 graphics.DrawLine(Pens.Black, x, originY, x, originY + ScaleTicSize);
@@ -383,11 +382,9 @@ namespace PellaRa.BridaRa.Reports
             //scale
             int decimalCount = GetDecimalCount(axis.Scale.Step);
             int textHeight = graphics.MeasureString("fg", axis.Scale.Font).ToSize().Height;
-            // The increment is in the for header, so the continue still moves forward.
             for (int i = 0; ; i++)
             {
                 double scaleValue = axis.Scale.Min + axis.Scale.Step * i;
-                if (scaleValue < axis.Scale.Min) continue;
                 if (scaleValue > axis.Scale.Max) break;
                 int y = TransformY(scaleValue);
                 graphics.DrawLine(Pens.Black, originX - 2, y, originX, y);
